@@ -365,6 +365,7 @@ public class MainGameManager : MonoBehaviour
 		maxMove = mm;
 		leftMove = maxMove;
 		fieldObject.transform.localScale = new Vector3 (fieldwidth, 1f, fieldheight);
+		countOfBalls = 0;
 		foreach (GameObject obj in FindObjectsOfType(typeof(GameObject)))
 		{
 			if (obj.tag.Equals ("Wall")
@@ -733,7 +734,7 @@ public class MainGameManager : MonoBehaviour
 						devHighScore [8] = 2;
 						devHighScore [9] = 1;
 						devHighScore [10] = 1;
-						if (currentLevel <= 10) {
+						if (currentLevel >= 1 && currentLevel <= 10) {
 							resultString += "\n(Developer's best: " + devHighScore [currentLevel] + " Move" +
 								((devHighScore [currentLevel] <= 1) ? string.Empty : "s") + ")";
 						}
