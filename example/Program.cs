@@ -17,6 +17,7 @@ public static class Program {
 		while (!Engine.quit && (line = Console.ReadLine()) != null) {
 			Engine.Call(() => Run(line));
 		}
+		// As Unity does when the player quits.
 		PlayerPrefs.Save();
 	}
 

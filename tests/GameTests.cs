@@ -15,7 +15,7 @@ public class GameTests {
 	readonly StringWriter log = new StringWriter();
 
 	public GameTests() {
-		PlayerPrefs.path = Path.GetTempFileName();
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "ObviraChaseTests.prefs");
 		PlayerPrefs.DeleteAll();
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Engine.quit = false;
