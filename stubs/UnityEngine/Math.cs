@@ -43,8 +43,8 @@ namespace UnityEngine {
 		public static Quaternion identity => new Quaternion { w = 1 };
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis) {
-			float half = angle * Mathf.Deg2Rad / 2, s = (float)Math.Sin(half);
-			return new Quaternion { x = axis.x * s, y = axis.y * s, z = axis.z * s, w = (float)Math.Cos(half) };
+			float half = angle * Mathf.Deg2Rad / 2, s = Mathf.Sin(half);
+			return new Quaternion { x = axis.x * s, y = axis.y * s, z = axis.z * s, w = Mathf.Cos(half) };
 		}
 	}
 

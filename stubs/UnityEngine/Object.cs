@@ -83,7 +83,7 @@ namespace UnityEngine {
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
 
-		internal override bool isGone => destroyed || gameObject.isGone;
+		internal override bool isGone => gameObject.isGone;
 
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 		public T GetComponentInChildren<T>() where T : class => gameObject.GetComponentInChildren<T>();
