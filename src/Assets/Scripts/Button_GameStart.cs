@@ -8,10 +8,7 @@ public class Button_GameStart : MonoBehaviour {
 
 	void Start () {
 		setButtonTexts ();
-		GameObject gobj;
-		foreach(var obj in GameObject.FindObjectsOfType(typeof(GameObject))) {
-			gobj = (GameObject)obj;
-
+		foreach(GameObject gobj in GameObject.FindObjectsOfType(typeof(GameObject))) {
 			if (gobj.name.Equals ("text_howto")) {
 				string strhowto = string.Empty;
 				if (Application.systemLanguage.ToString ().Equals ("Japanese")) {
@@ -51,11 +48,8 @@ public class Button_GameStart : MonoBehaviour {
 		}
 
 		string str;
-		GameObject gobj;
 
-		foreach(var obj in GameObject.FindObjectsOfType(typeof(GameObject))) {
-			gobj = (GameObject)obj;
-
+		foreach(GameObject gobj in GameObject.FindObjectsOfType(typeof(GameObject))) {
 			for (int i = 1; i <= LEVELMAX; i++) {
 				if (gobj.name.Equals ("Btn_Lv" + i)) {
 					str = "";
@@ -125,46 +119,46 @@ public class Button_GameStart : MonoBehaviour {
 		PlayerPrefs.SetInt ("MODE_EDITOR", 0);
 		PlayerPrefs.SetInt ("SELECTEDLEVEL", level);
 
-		string levelData_A = "";
+		string levelData = "";
 		switch (level) {
 		case 1:
-			levelData_A = "1,1,20,20,4,0,1,1,-5,0,0,-7,11,4,0,7,11,4,11,0,1,11,-10,1,1,10,-1,0,5,0";
+			levelData = "1,1,20,20,4,0,1,1,-5,0,0,-7,11,4,0,7,11,4,11,0,1,11,-10,1,1,10,-1,0,5,0";
 			break;
 		case 2:
-			levelData_A = "1,3,20,20,6,0,2,2,-6,-3,0,-10,11,1,0,7,11,4,11,0,1,11,-10,1,1,10,-3,1,6,2,-3,-7,6,2,7,-8,4,-2,7,1,4,-5";
+			levelData = "1,3,20,20,6,0,2,2,-6,-3,0,-10,11,1,0,7,11,4,11,0,1,11,-10,1,1,10,-3,1,6,2,-3,-7,6,2,7,-8,4,-2,7,1,4,-5";
 			break;
 		case 3:
-			levelData_A = "1,3,20,20,4,0,3,3,6,-6,10,0,1,10,0,10,11,2,0,-10,11,2,-10,0,1,9,-4,5,-4,-6,6,1,-3,1,-3,-2,6,7";
+			levelData = "1,3,20,20,4,0,3,3,6,-6,10,0,1,10,0,10,11,2,0,-10,11,2,-10,0,1,9,-4,5,-4,-6,6,1,-3,1,-3,-2,6,7";
 			break;
 		case 4:
-			levelData_A = "1,3,20,20,4,0,1,1,0,-1,10,0,1,11,1,7,10,4,0,-10,9,1,-10,0,1,11,8,-8,-8,-8";
+			levelData = "1,3,20,20,4,0,1,1,0,-1,10,0,1,11,1,7,10,4,0,-10,9,1,-10,0,1,11,8,-8,-8,-8";
 			break;
 		case 5:
-			levelData_A = "1,5,20,20,7,0,3,3,-5,-5,0,-9,9,1,0,9,9,1,-8,0,1,8,9,0,1,10,-2,-4,1,4,-2,6,1,4,6,-4,3,4,1,-6,-5,3,7,1,1,-3,-5,6,4,1";
+			levelData = "1,5,20,20,7,0,3,3,-5,-5,0,-9,9,1,0,9,9,1,-8,0,1,8,9,0,1,10,-2,-4,1,4,-2,6,1,4,6,-4,3,4,1,-6,-5,3,7,1,1,-3,-5,6,4,1";
 			break;
 		case 6:
-			levelData_A = "1,3,20,20,5,0,2,2,-5,-2,-10,0,1,9,0,-10,11,2,0,10,11,2,10,0,1,10,0,0,2,3,4,-1,4,-4,7,1,-7,2";
+			levelData = "1,3,20,20,5,0,2,2,-5,-2,-10,0,1,9,0,-10,11,2,0,10,11,2,10,0,1,10,0,0,2,3,4,-1,4,-4,7,1,-7,2";
 			break;
 		case 7:
-			levelData_A = "1,3,20,20,4,0,6,6,-5,0,10,0,1,10,0,10,11,2,0,-10,11,2,-10,0,1,9,1,6,1,-6,4,-4,5,0,4,4,-8,0,-2,0,0,1,0,-1,2,0,2,2,2,-2";
+			levelData = "1,3,20,20,4,0,6,6,-5,0,10,0,1,10,0,10,11,2,0,-10,11,2,-10,0,1,9,1,6,1,-6,4,-4,5,0,4,4,-8,0,-2,0,0,1,0,-1,2,0,2,2,2,-2";
 			break;
 		case 8:
-			levelData_A = "1,5,20,20,8,0,2,2,0,0,0,-9,9,1,0,9,9,1,-8,0,1,8,9,0,1,10,-3,4,1,1,-3,-3,1,1,-5,2,2,1,5,-2,3,1,-5,7,1,-6,4,6,5,-4";
+			levelData = "1,5,20,20,8,0,2,2,0,0,0,-9,9,1,0,9,9,1,-8,0,1,8,9,0,1,10,-3,4,1,1,-3,-3,1,1,-5,2,2,1,5,-2,3,1,-5,7,1,-6,4,6,5,-4";
 			break;
 		case 9:
-			levelData_A = "1,3,20,20,9,0,2,2,1,2,8,8,1,1,-8,-8,1,1,0,-2,4,1,-10,0,1,11,0,-10,9,1,1,10,10,1,10,0,1,11,-8,8,1,1,4,5,1,1,-2,-6,4,2,2,-6,-4,1,";
+			levelData = "1,3,20,20,9,0,2,2,1,2,8,8,1,1,-8,-8,1,1,0,-2,4,1,-10,0,1,11,0,-10,9,1,1,10,10,1,10,0,1,11,-8,8,1,1,4,5,1,1,-2,-6,4,2,2,-6,-4,1,";
 			break;
 		case 10:
-			levelData_A = "1,3,20,20,8,0,6,6,-8,0,8,-8,1,1,8,8,1,1,-8,-8,1,1,-10,0,1,11,0,-10,9,1,1,10,10,1,10,0,1,10,-8,8,1,1,1,2,0,4,0,-4,1,-2,-2,-1,-2,1,2,6,-5,4,-5,-4,2,-6,-8,6,-8,-6,";
+			levelData = "1,3,20,20,8,0,6,6,-8,0,8,-8,1,1,8,8,1,1,-8,-8,1,1,-10,0,1,11,0,-10,9,1,1,10,10,1,10,0,1,10,-8,8,1,1,1,2,0,4,0,-4,1,-2,-2,-1,-2,1,2,6,-5,4,-5,-4,2,-6,-8,6,-8,-6,";
 			break;
 		case 11:
-			levelData_A = "";
+			levelData = "";
 			break;
 		case 12:
-			levelData_A = "";
+			levelData = "";
 			break;
 		}
-		PlayerPrefs.SetString ("LEVELDATA", levelData_A);
+		PlayerPrefs.SetString ("LEVELDATA", levelData);
 		PlayerPrefs.SetString ("PLAYMODE", "NORMAL");
 		PlayerPrefs.Save ();
 		SceneManager.LoadScene ("MainScene");
