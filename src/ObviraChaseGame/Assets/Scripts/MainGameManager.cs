@@ -161,7 +161,6 @@ public class MainGameManager : MonoBehaviour
 			}
 			break;
 		case 2:
-			string BASEURL = "http://www.google.com";
 			break;
 		default:
 			break;
@@ -330,8 +329,8 @@ public class MainGameManager : MonoBehaviour
 			Debug.Log ("ERROR: header invalid.");
 			return false;
 		}
-		int now1 = int.Parse (sarray [0]);
-		if (now1 != 1) {
+		int version = int.Parse (sarray [0]);
+		if (version != 1) {
 			Debug.Log ("ERROR: version invalid.");
 			return false;
 		}
@@ -350,9 +349,9 @@ public class MainGameManager : MonoBehaviour
 		}
 
 		int wallCount = int.Parse (sarray [4]);
-		int now2 = int.Parse (sarray[5]);
-		if (now2 != 0) {
-			Debug.Log ("ERROR: now2 invalid.");
+		int reserved = int.Parse (sarray[5]);
+		if (reserved != 0) {
+			Debug.Log ("ERROR: reserved field invalid.");
 			return false;
 		}
 
@@ -544,8 +543,7 @@ public class MainGameManager : MonoBehaviour
 				PlayerPrefs.SetInt ("EnterFromGame", 1);
 				PlayerPrefs.Save ();
 			}
-			string nextscene = "Scene_Title";
-			SceneManager.LoadScene (nextscene);
+			SceneManager.LoadScene ("Scene_Title");
 		}
 	}
 
@@ -722,7 +720,7 @@ public class MainGameManager : MonoBehaviour
 								Debug.Log ("unexpected level number!!");
 							}
 						}
-						//final: 開発者果のハイスコア
+						//開発者のハイスコア
 						int[] devHighScore = new int[11];
 						devHighScore [1] = 1;
 						devHighScore [2] = 1;
@@ -740,8 +738,6 @@ public class MainGameManager : MonoBehaviour
 						}
 					} else {
 						resultString = "Failure...\n\n";
-					}
-					if (Application.systemLanguage.ToString ().Equals ("Japanese")) {
 					}
 					txt_result.text = resultString;
 					panel_result.SetActive (true);
@@ -797,9 +793,7 @@ public class MainGameManager : MonoBehaviour
 						GameObject obj = hit.collider.gameObject;
 						Debug.Log ("obj: " + obj.name + " has pushed! tag: " + obj.tag);
 						if (obj.tag.Equals ("Player")) {
-							Transform t = obj.GetComponent<Transform> ();
-							Transform t2 = cueObject.GetComponent<Transform>();
-							cueObject.transform.position = t.position;
+							cueObject.transform.position = obj.transform.position;
 
 							cueObject.SetActive (true);
 							selectedObject = obj;
